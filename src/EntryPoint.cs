@@ -59,7 +59,7 @@ namespace Plugin
                 .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
                 .Enrich.WithProperty("ReleaseType", Consts.ReleaseType)
                 .WriteTo
-                .Http(requestUri: Consts.ElkUrl)
+                .Http(requestUri: Consts.ElkUrl, queueLimitBytes: null)
                 .WriteTo
                 .Sentry(o => {
                     o.Dsn = Consts.SentryDsn;

@@ -16,7 +16,7 @@ namespace Plugin.Extensions
             // Verbose with no level switch means this sink filters nothing; the logger's own
             // minimum level decides.
             return loggerConfiguration.Sink(
-                sink: new IikoSink(formatProvider),
+                logEventSink: new IikoSink(formatProvider),
                 restrictedToMinimumLevel: LogEventLevel.Verbose,
                 levelSwitch: null);
         }
