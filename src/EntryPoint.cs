@@ -89,15 +89,15 @@ namespace Plugin
         /// DefaultTags.Add throws on a duplicate key, so these tag names must differ from the ones
         /// added above.
         /// </summary>
-        private static void AddIikoTags(Sentry.Serilog.SentrySerilogOptions item)
+        private static void AddIikoTags(Sentry.Serilog.SentrySerilogOptions options)
         {
             var hostTerminal = PluginContext.Operations.GetHostTerminal();
-            item.DefaultTags.Add("TerminalId", hostTerminal.Id.ToString());
-            item.DefaultTags.Add("TerminalName", hostTerminal.Name);
+            options.DefaultTags.Add("TerminalId", hostTerminal.Id.ToString());
+            options.DefaultTags.Add("TerminalName", hostTerminal.Name);
             
             var hostRestaurant = PluginContext.Operations.GetHostRestaurant();
-            item.DefaultTags.Add("RestaurantName", hostRestaurant.Name);
-            item.DefaultTags.Add("DepartmentCode", hostRestaurant.DepartmentCode);
+            options.DefaultTags.Add("RestaurantName", hostRestaurant.Name);
+            options.DefaultTags.Add("DepartmentCode", hostRestaurant.DepartmentCode);
         }
         
         public void Dispose()
